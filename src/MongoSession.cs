@@ -10,6 +10,7 @@ using MongoDB.Bson.IO;
 using System.Text;
 using System.Windows.Forms;
 using Newtonsoft.Json;
+using JsonToken = Newtonsoft.Json.JsonToken;
 
 namespace MongoDB1
 {
