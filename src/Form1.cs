@@ -286,7 +286,7 @@ namespace MongoDB1
                 {
                     cbListBD.Items.Remove(SelectedDbName);
                     if (cbListBD.Items.Count > 0)
-                        cbListBD.SelectedItem = 0;
+                        cbListBD.SelectedIndex = 0;
                     tbOUT.AppendText("Удалена БД: '"+ SelectedDbName + "'\r\n");
                 }
             }
@@ -391,7 +391,8 @@ namespace MongoDB1
 
         private void btDeleteDoc_Click(object sender, EventArgs e)
         {
-
+            if (Session.DeleteCollectionData(SelectedCollName))
+                tbOUT.AppendText("Удалены документы коллекции: '" + SelectedCollName + "'\r\n");
         }
     }
 }
