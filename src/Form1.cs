@@ -284,10 +284,10 @@ namespace MongoDB1
             {
                 if (Session.DropDataBase(SelectedDbName))
                 {
+                    tbOUT.AppendText("Удалена БД: '"+ SelectedDbName + "'\r\n");
                     cbListBD.Items.Remove(SelectedDbName);
                     if (cbListBD.Items.Count > 0)
                         cbListBD.SelectedIndex = 0;
-                    tbOUT.AppendText("Удалена БД: '"+ SelectedDbName + "'\r\n");
                 }
             }
         }
@@ -347,12 +347,12 @@ namespace MongoDB1
             {
                 if (Session.DropCollection(SelectedCollName))
                 {
+                    tbOUT.AppendText("Удалена коллекция: '" + SelectedCollName + "'\r\n");
                     cbListColl.Items.Remove(SelectedCollName);
                     if (cbListColl.Items.Count > 0)
                     {
                         cbListColl.SelectedIndex = 0;
                     }
-                    tbOUT.AppendText("Удалена коллекция: '" + SelectedCollName + "'\r\n");
                 }
             }
             
