@@ -86,9 +86,8 @@ namespace MongoServer
                         {
                             // flags, fullCollectionName (cstring), numberToSkip, numberToReturn, query
                             int pos = 4;
-                            while (body[pos] != 0)
-                                pos++;
-                            pos += 1 + 8;
+                            ReadCString(body, ref pos);
+                            pos += 8;
                             BsonDocument reply = Run(ReadDocument(body, ref pos), "admin", connectionId);
                             // responseFlags, cursorID, startingFrom, numberReturned
                             var prefix = new byte[20];
@@ -135,11 +134,7 @@ namespace MongoServer
                 }
                 int sectionEnd = pos + BitConverter.ToInt32(body, pos);
                 pos += 4;
-                int start = pos;
-                while (body[pos] != 0)
-                    pos++;
-                string identifier = Encoding.UTF8.GetString(body, start, pos - start);
-                pos++;
+                string identifier = ReadCString(body, ref pos);
                 var documents = new BsonArray();
                 while (pos < sectionEnd)
                     documents.Add(ReadDocument(body, ref pos));
@@ -148,6 +143,14 @@ namespace MongoServer
             foreach (BsonElement sequence in sequences)
                 command[sequence.Name] = sequence.Value;
             return command;
+        }
+
+        static string ReadCString(byte[] body, ref int pos)
+        {
+            int start = pos;
+            while (body[pos] != 0)
+                pos++;
+            return Encoding.UTF8.GetString(body, start, pos++ - start);
         }
 
         static BsonDocument ReadDocument(byte[] body, ref int pos)
