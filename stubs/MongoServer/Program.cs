@@ -243,11 +243,16 @@ namespace MongoServer
                 Databases[db] = new SortedDictionary<string, List<BsonDocument>>();
             if (!Databases[db].ContainsKey(collection))
                 Databases[db][collection] = new List<BsonDocument>();
-            foreach (BsonDocument document in documents)
+            for (int i = 0; i < documents.Count; i++)
             {
+                BsonDocument document = documents[i].AsBsonDocument;
                 // A real server gives a document without _id a new ObjectId as its first field.
                 if (!document.Contains("_id"))
                     document.InsertAt(0, new BsonElement("_id", ObjectId.GenerateNewId()));
+                // _id is unique: an ordered insert stops at the first duplicate and reports it.
+                if (Databases[db][collection].Any(x => x["_id"].Equals(document["_id"])))
+                    return new BsonDocument { { "n", i }, { "writeErrors", new BsonArray { new BsonDocument {
+                        { "index", i }, { "code", 11000 }, { "errmsg", "E11000 duplicate key error collection: " + db + "." + collection + " index: _id_" } } } }, { "ok", 1.0 } };
                 Databases[db][collection].Add(document);
             }
             return new BsonDocument { { "n", documents.Count }, { "ok", 1.0 } };
