@@ -308,9 +308,9 @@ namespace MongoDB1
         {
             if (cbListColl.SelectedItem == null)
                 return;
-            // The collection name is stored in lower case while the combo box keeps the original
-            // spelling. Later lookups by SelectedCollName therefore use the lower-case form.
-            SelectedCollName = cbListColl.SelectedItem.ToString().ToLower();
+            // The collection name is kept as the list spells it; the session matches it to the
+            // collection's own name.
+            SelectedCollName = cbListColl.SelectedItem.ToString();
             tbOUT.AppendText("Выбрана коллекция: '" + SelectedCollName +"'\r\n");
             panel3.Enabled = true;
         }

@@ -85,7 +85,7 @@ namespace MongoDB1
     /// <returns></returns>
     public IMongoCollection<TDoc> SelectedColl<TDoc>(string CollectionName)
     {
-      return _selectedDb.GetCollection<TDoc>(CollectionName);
+      return _selectedDb.GetCollection<TDoc>(ListedName(_CollectionList, CollectionName));
     }
 
     #endregion
@@ -145,15 +145,28 @@ namespace MongoDB1
     }
 
     /// <summary>
+    /// Возвращает имя из списка: совпадающее точно, иначе без учета регистра, иначе переданное имя в нижнем регистре
+    /// </summary>
+    /// <param name="names"></param>
+    /// <param name="name"></param>
+    /// <returns></returns>
+    static string ListedName(List<BsonDocument> names, string name)
+    {
+      BsonDocument found = names == null ? null : names.Find(x => x.GetValue("name") == name)
+        ?? names.Find(x => String.Equals(x.GetValue("name").AsString, name, StringComparison.OrdinalIgnoreCase));
+      return found == null ? name.ToLower() : found.GetValue("name").AsString;
+    }
+
+    /// <summary>
     /// функция возвращает запрошенную базу, если ее нет, то создает ее. текущая база становится базой Name
     /// </summary>
     /// <param name="DBName"></param>
     /// <returns></returns>
     public IMongoDatabase UseOrCreateDB(string DBName)
     {
-      DBName = DBName.ToLower();
-      // Names are lowercased before every lookup, so the cached list only ever holds lowercase
-      // names and mixed-case input matches them.
+      // A name the cached list holds in another case is taken as the list spells it, so mixed-case
+      // input matches it; a new name is lowercased.
+      DBName = ListedName(_DbList, DBName);
       bool Exist = _DbList.Exists(x => x.GetValue("name") == DBName);
       // An unknown name is added to the cached list with zero size, so later lookups in this
       // session see the database before the server has created it on first write.
@@ -176,7 +189,7 @@ namespace MongoDB1
     /// <returns></returns>
     public IMongoDatabase GetDataBase(string DBName)
     {
-      DBName = DBName.ToLower();
+      DBName = ListedName(_DbList, DBName);
       bool Exist = _DbList.Exists(x => x.GetValue("name") == DBName);
       if (Exist)
       {
@@ -203,7 +216,7 @@ namespace MongoDB1
     /// <param name="DBName"></param>
     public bool DropDataBase(string DBName)
     {
-      DBName = DBName.ToLower();
+      DBName = ListedName(_DbList, DBName);
       bool Exist = _DbList.Exists(x => x.GetValue("name") == DBName);
 
       try
@@ -259,7 +272,7 @@ namespace MongoDB1
     /// <returns></returns>
     public IMongoCollection<TDoc> CreateCollection<TDoc>(string CollectionName)
     {
-      CollectionName = CollectionName.ToLower();
+      CollectionName = ListedName(_CollectionList, CollectionName);
       // When no database is selected the collection list is null, and the name counts as missing.
       bool Exist = _CollectionList == null ? false : _CollectionList.Exists(x => x.GetValue("name") == CollectionName);
       IMongoCollection<TDoc> result = _selectedDb.GetCollection<TDoc>(CollectionName);
@@ -278,7 +291,7 @@ namespace MongoDB1
     /// <returns></returns>
     public IMongoCollection<TDoc> GetCollection<TDoc>(string CollectionName)
     {
-      CollectionName = CollectionName.ToLower();
+      CollectionName = ListedName(_CollectionList, CollectionName);
       try
       {
         var found = _CollectionList.Find(x => x.GetValue("name") == CollectionName);
@@ -305,7 +318,7 @@ namespace MongoDB1
     /// <returns></returns>
     public bool DeleteCollectionData(string CollName)
     {
-      CollName = CollName.ToLower();
+      CollName = ListedName(_CollectionList, CollName);
       bool Exist = _CollectionList.Exists(x => x.GetValue("name") == CollName);
       // A collection absent from the cached list is reported as cleared with nothing sent to the
       // server.
@@ -332,7 +345,7 @@ namespace MongoDB1
     /// <returns></returns>
     public bool DropCollection(string CollName)
     {
-      CollName = CollName.ToLower();
+      CollName = ListedName(_CollectionList, CollName);
       bool Exist = _CollectionList.Exists(x => x.GetValue("name") == CollName);
       // Dropping a collection that is not in the cached list counts as success.
       if (!Exist)
@@ -371,7 +384,7 @@ namespace MongoDB1
     /// <returns></returns>
     public async System.Threading.Tasks.Task WriteCollectionToFile(string collectionName, string fileName)
     {
-      var collection = _selectedDb.GetCollection<RawBsonDocument>(collectionName);
+      var collection = _selectedDb.GetCollection<RawBsonDocument>(ListedName(_CollectionList, collectionName));
 
       // The file is truncated first because every document below is appended, so an old export
       // would otherwise remain at the top.
@@ -409,7 +422,7 @@ namespace MongoDB1
       using (var sr = new StreamReader(fs, Encoding.GetEncoding("Windows-1251")) )
       using (var reader = new JsonTextReader(sr)) // bind a .NET text reader
       {
-        var collection = _selectedDb.GetCollection<BsonDocument>(collectionName);
+        var collection = _selectedDb.GetCollection<BsonDocument>(ListedName(_CollectionList, collectionName));
         var serializer = new JsonSerializer();
 
         // The first token decides the format: only a top-level JSON array is accepted.

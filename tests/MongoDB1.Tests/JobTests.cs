@@ -150,6 +150,10 @@ namespace MongoDB1.Tests
                 Assert.Contains("Выбрана коллекция: 'a'", Out(form));
                 Assert.True(Get<Panel>(form, "panel2").Enabled);
             }
+
+            Seed("JobOpenCase", "Items");
+            using (Form1 form = Opened("JobOpenCase"))
+                Assert.Equal(new[] { "Items" }, Items(form, "cbListColl"));
         }
 
         [Fact]
@@ -235,9 +239,11 @@ namespace MongoDB1.Tests
         [Fact]
         public void ReadDocuments_PrintsThemAndWritesOutData()
         {
-            Seed("jobread", "docs");
+            Seed("jobread", "docs", "Mixed");
             using (Form1 form = Opened("jobread"))
             {
+                Get<ComboBox>(form, "cbListColl").SelectedItem = "Mixed";
+                Assert.Contains("Выбрана коллекция: 'Mixed'", Out(form));
                 Click(form, "btReadDoc_Click");
                 Assert.Contains("\"n\" : 1 }\r\n\r\n", Out(form));
                 Assert.Contains("\"n\" : 2 }\r\n\r\n", Out(form));
