@@ -329,7 +329,7 @@ namespace MongoDB1
       {
         var collection = _selectedDb.GetCollection<BsonDocument>(CollName);
         var filter = new BsonDocument();
-        collection.DeleteManyAsync(filter); //deletes all documents
+        collection.DeleteMany(filter); //deletes all documents
         return true;
       }
       catch (Exception e)
@@ -463,7 +463,7 @@ namespace MongoDB1
         }
         try
         {
-          collection.InsertManyAsync(listtoInsert.ToArray()); //собственно что записываем - массив документов                                                    
+          collection.InsertMany(listtoInsert.ToArray()); //собственно что записываем - массив документов                                                    
           return true;
         }
         catch

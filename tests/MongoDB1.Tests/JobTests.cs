@@ -229,7 +229,6 @@ namespace MongoDB1.Tests
             using (Form1 form = Made("jobload", "docs"))
             {
                 Assert.True(Get<MongoSession>(form, "Session").LoadCollectionFromFile("docs", file));
-                WaitFor(() => Documents("jobload", "docs").Count == 2);
                 List<BsonDocument> documents = Documents("jobload", "docs");
                 Assert.Equal("Иван", documents[0]["name"]);
                 Assert.Equal(1, documents[1]["sub"]["a"][0]);
@@ -261,7 +260,6 @@ namespace MongoDB1.Tests
             using (Form1 form = Opened("jobdelete"))
             {
                 Click(form, "btDeleteDoc_Click");
-                WaitFor(() => Documents("jobdelete", "docs").Count == 0);
                 Assert.Empty(Documents("jobdelete", "docs"));
                 Assert.Equal(2, Documents("jobdelete", "kept").Count);
                 Assert.Contains("Удалены", Out(form));

@@ -30,7 +30,7 @@ namespace MongoDB1.Tests
         }
 
         [Fact]
-        public void LoadFromFile_RejectsNonArrayAndBadObject()
+        public void LoadFromFile_RejectsNonArrayBadObjectAndFailedInsert()
         {
             string file = Path.GetTempFileName();
             using (Form1 form = JobTests.Made("ruleload", "docs"))
@@ -45,6 +45,10 @@ namespace MongoDB1.Tests
                 Exception badObject = Assert.ThrowsAny<Exception>(() => session.LoadCollectionFromFile("docs", file));
                 Assert.Equal("Ошибка в объекте 1", badObject.Message);
                 Assert.Empty(JobTests.Documents("ruleload", "docs"));
+
+                File.WriteAllText(file, "[{\"_id\": 1}, {\"_id\": 1}]");
+                Exception duplicate = Assert.ThrowsAny<Exception>(() => session.LoadCollectionFromFile("docs", file));
+                Assert.Equal("Ошибка вставки массива документов в коллекцию docs", duplicate.Message);
             }
         }
     }
