@@ -79,8 +79,10 @@ namespace MongoDB1
         private void btOpenDb_Click(object sender, EventArgs e)
         {
             // Opening the database changes the session's current database. CollectionList below
-            // and every later collection call depend on this having run first.
-            Session.GetDataBase(SelectedDbName);
+            // and every later collection call depend on this having run first. A name the server
+            // no longer holds opens nothing.
+            if (Session.GetDataBase(SelectedDbName) == null)
+                return;
             tbOUT.AppendText("Открыта БД " + SelectedDbName + "\r\n");
 
             cbListColl.Items.Clear();
@@ -323,6 +325,8 @@ namespace MongoDB1
             if (cbListColl.Items.IndexOf(newCollName) < 0)
             {
                 var collection = Session.CreateCollection<BsonDocument>(newCollName);
+                if (collection == null)
+                    return;
                 cbListColl.Items.Add(newCollName);
                 tbOUT.AppendText("Создана коллекция: '" + newCollName + "'\r\n");
                 cbListColl.SelectedIndex = cbListColl.Items.Count - 1;

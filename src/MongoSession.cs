@@ -273,7 +273,9 @@ namespace MongoDB1
     public IMongoCollection<TDoc> CreateCollection<TDoc>(string CollectionName)
     {
       CollectionName = ListedName(_CollectionList, CollectionName);
-      // When no database is selected the collection list is null, and the name counts as missing.
+      // When no database is selected there is nothing to create the collection in, and null is returned.
+      if (_selectedDb == null)
+        return null;
       bool Exist = _CollectionList == null ? false : _CollectionList.Exists(x => x.GetValue("name") == CollectionName);
       IMongoCollection<TDoc> result = _selectedDb.GetCollection<TDoc>(CollectionName);
       // A placeholder entry with empty options is added so GetCollection and DropCollection find

@@ -173,12 +173,18 @@ namespace MongoDB1.Tests
         public void DropDatabase_RemovesItFromServerAndSession()
         {
             Seed("jobdropdb", "docs");
-            using (Form1 form = Connected())
+            using (Form1 form = Opened("jobdropdb"))
             {
                 MongoSession session = Get<MongoSession>(form, "Session");
                 Assert.True(session.DropDataBase("jobdropdb"));
                 Assert.DoesNotContain("jobdropdb", Server.ListDatabaseNames().ToList());
                 Assert.DoesNotContain(session.DbList, x => x["name"] == "jobdropdb");
+
+                // With no database selected, opening the dropped one and making a collection do nothing.
+                Click(form, "btOpenDb_Click");
+                Get<TextBox>(form, "tbNewColl").Text = "new";
+                Click(form, "btMakeColl_Click");
+                Assert.DoesNotContain("new", Items(form, "cbListColl"));
             }
         }
 
