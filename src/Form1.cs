@@ -5,6 +5,7 @@ using MongoDB.Bson;
 using System.Collections.Generic;
 using MongoDB.Driver;
 using System.Linq;
+using System.Globalization;
 using Newtonsoft.Json;
 using MongoDB1.Properties;
 
@@ -115,11 +116,11 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Петров Олег Викторович",
-                        DateOfBirth = DateTime.Parse("1.12.1956"),
+                        DateOfBirth = DateTime.Parse("1.12.1956", CultureInfo.GetCultureInfo("ru-RU")),
                         Email = "user1@mail.example" },
                      new Resident {
                         Name = "Петрова Анна Сергеевна",
-                        DateOfBirth = DateTime.Parse("14.10.1955")
+                        DateOfBirth = DateTime.Parse("14.10.1955", CultureInfo.GetCultureInfo("ru-RU"))
                     }
                 }
             };
@@ -133,7 +134,7 @@ namespace MongoDB1
                 {
                      new Resident {
                         Name = "Смирнов Игорь Павлович",
-                        DateOfBirth = DateTime.Parse("2.06.1989"),
+                        DateOfBirth = DateTime.Parse("2.06.1989", CultureInfo.GetCultureInfo("ru-RU")),
                         Email = "user2@mail.example"
                     }
                 }
@@ -157,11 +158,11 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Петров Олег Викторович",
-                        DateOfBirth = DateTime.Parse("1.12.1956"),
+                        DateOfBirth = DateTime.Parse("1.12.1956", CultureInfo.GetCultureInfo("ru-RU")),
                         Email = "user1@mail.example" },
                      new Resident {
                         Name = "Петрова Анна Сергеевна",
-                        DateOfBirth = DateTime.Parse("14.10.1955")
+                        DateOfBirth = DateTime.Parse("14.10.1955", CultureInfo.GetCultureInfo("ru-RU"))
                     }
                 }
                 },
@@ -172,7 +173,7 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Смирнов Игорь Павлович",
-                        DateOfBirth = DateTime.Parse("2.06.1989"),
+                        DateOfBirth = DateTime.Parse("2.06.1989", CultureInfo.GetCultureInfo("ru-RU")),
                         Email = "user2@mail.example" }
                 }
                 }
