@@ -107,6 +107,8 @@ namespace MongoDB1
             // The sample flats always go into the "flats" collection of the currently opened
             // database, whatever collection is selected.
             var collection = Session.GetCollection<Flat>("flats");
+            // The sample dates are day-first, as written in Russian, whatever the machine's culture.
+            var russian = CultureInfo.GetCultureInfo("ru-RU");
 
             // create some flats users
             var flat = new Flat
@@ -116,11 +118,11 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Петров Олег Викторович",
-                        DateOfBirth = DateTime.Parse("1.12.1956", CultureInfo.GetCultureInfo("ru-RU")),
+                        DateOfBirth = DateTime.Parse("1.12.1956", russian),
                         Email = "user1@mail.example" },
                      new Resident {
                         Name = "Петрова Анна Сергеевна",
-                        DateOfBirth = DateTime.Parse("14.10.1955", CultureInfo.GetCultureInfo("ru-RU"))
+                        DateOfBirth = DateTime.Parse("14.10.1955", russian)
                     }
                 }
             };
@@ -134,7 +136,7 @@ namespace MongoDB1
                 {
                      new Resident {
                         Name = "Смирнов Игорь Павлович",
-                        DateOfBirth = DateTime.Parse("2.06.1989", CultureInfo.GetCultureInfo("ru-RU")),
+                        DateOfBirth = DateTime.Parse("2.06.1989", russian),
                         Email = "user2@mail.example"
                     }
                 }
@@ -158,11 +160,11 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Петров Олег Викторович",
-                        DateOfBirth = DateTime.Parse("1.12.1956", CultureInfo.GetCultureInfo("ru-RU")),
+                        DateOfBirth = DateTime.Parse("1.12.1956", russian),
                         Email = "user1@mail.example" },
                      new Resident {
                         Name = "Петрова Анна Сергеевна",
-                        DateOfBirth = DateTime.Parse("14.10.1955", CultureInfo.GetCultureInfo("ru-RU"))
+                        DateOfBirth = DateTime.Parse("14.10.1955", russian)
                     }
                 }
                 },
@@ -173,7 +175,7 @@ namespace MongoDB1
                 {
                     new Resident {
                         Name = "Смирнов Игорь Павлович",
-                        DateOfBirth = DateTime.Parse("2.06.1989", CultureInfo.GetCultureInfo("ru-RU")),
+                        DateOfBirth = DateTime.Parse("2.06.1989", russian),
                         Email = "user2@mail.example" }
                 }
                 }
