@@ -55,7 +55,7 @@ namespace MongoDB1
             this.btDeleteDoc = new System.Windows.Forms.Button();
             this.btReadDoc = new System.Windows.Forms.Button();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btClear = new System.Windows.Forms.Button();
             this.panel1.SuspendLayout();
             this.panel2.SuspendLayout();
             this.panel3.SuspendLayout();
@@ -288,7 +288,7 @@ namespace MongoDB1
             this.btCreateDoc.TabIndex = 17;
             this.btCreateDoc.Text = "Добавить документы";
             this.btCreateDoc.UseVisualStyleBackColor = true;
-            this.btCreateDoc.Click += new System.EventHandler(this.button1_Click);
+            this.btCreateDoc.Click += new System.EventHandler(this.btCreateDoc_Click);
             // 
             // btDeleteDoc
             // 
@@ -314,22 +314,22 @@ namespace MongoDB1
             // 
             this.openFileDialog1.FileName = "openFileDialog1";
             // 
-            // button1
+            // btClear
             // 
-            this.button1.Location = new System.Drawing.Point(722, 509);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(85, 23);
-            this.button1.TabIndex = 23;
-            this.button1.Text = "Очистить";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click_1);
+            this.btClear.Location = new System.Drawing.Point(722, 509);
+            this.btClear.Name = "btClear";
+            this.btClear.Size = new System.Drawing.Size(85, 23);
+            this.btClear.TabIndex = 23;
+            this.btClear.Text = "Очистить";
+            this.btClear.UseVisualStyleBackColor = true;
+            this.btClear.Click += new System.EventHandler(this.btClear_Click);
             // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(983, 544);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btClear);
             this.Controls.Add(this.panel3);
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.panel1);
@@ -379,6 +379,6 @@ namespace MongoDB1
         private System.Windows.Forms.Button btDeleteDoc;
         private System.Windows.Forms.Button btReadDoc;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btClear;
     }
 }

@@ -365,7 +365,7 @@ namespace MongoDB1
             
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btCreateDoc_Click(object sender, EventArgs e)
         {
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
@@ -391,7 +391,7 @@ namespace MongoDB1
             Session.WriteCollectionToFile(SelectedCollName, "Out.data").Wait(1000);
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void btClear_Click(object sender, EventArgs e)
         {
             tbOUT.Text = "";
         }

@@ -292,7 +292,7 @@ namespace MongoDB1.Tests
             using (Form1 form = Connected())
             {
                 Assert.NotEmpty(Out(form));
-                Click(form, "button1_Click_1");
+                Click(form, "btClear_Click");
                 Assert.Empty(Out(form));
             }
         }
