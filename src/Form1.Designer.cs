@@ -29,10 +29,10 @@ namespace MongoDB1
         /// </summary>
         private void InitializeComponent()
         {
-            this.button3 = new System.Windows.Forms.Button();
+            this.btInsertFlats = new System.Windows.Forms.Button();
             this.tbOUT = new System.Windows.Forms.TextBox();
             this.btMakeSession = new System.Windows.Forms.Button();
-            this.button4 = new System.Windows.Forms.Button();
+            this.btInsertDoc = new System.Windows.Forms.Button();
             this.tbConString = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.panel1 = new System.Windows.Forms.Panel();
@@ -61,15 +61,15 @@ namespace MongoDB1
             this.panel3.SuspendLayout();
             this.SuspendLayout();
             // 
-            // button3
+            // btInsertFlats
             // 
-            this.button3.Location = new System.Drawing.Point(492, 509);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(131, 23);
-            this.button3.TabIndex = 0;
-            this.button3.Text = "Insert";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.btInsertFlats.Location = new System.Drawing.Point(492, 509);
+            this.btInsertFlats.Name = "btInsertFlats";
+            this.btInsertFlats.Size = new System.Drawing.Size(131, 23);
+            this.btInsertFlats.TabIndex = 0;
+            this.btInsertFlats.Text = "Insert";
+            this.btInsertFlats.UseVisualStyleBackColor = true;
+            this.btInsertFlats.Click += new System.EventHandler(this.btInsertFlats_Click);
             // 
             // tbOUT
             // 
@@ -90,15 +90,15 @@ namespace MongoDB1
             this.btMakeSession.UseVisualStyleBackColor = true;
             this.btMakeSession.Click += new System.EventHandler(this.btMakeSession_Click);
             // 
-            // button4
+            // btInsertDoc
             // 
-            this.button4.Location = new System.Drawing.Point(188, 33);
-            this.button4.Name = "button4";
-            this.button4.Size = new System.Drawing.Size(159, 23);
-            this.button4.TabIndex = 6;
-            this.button4.Text = "Вставить документ";
-            this.button4.UseVisualStyleBackColor = true;
-            this.button4.Click += new System.EventHandler(this.button4_Click);
+            this.btInsertDoc.Location = new System.Drawing.Point(188, 33);
+            this.btInsertDoc.Name = "btInsertDoc";
+            this.btInsertDoc.Size = new System.Drawing.Size(159, 23);
+            this.btInsertDoc.TabIndex = 6;
+            this.btInsertDoc.Text = "Вставить документ";
+            this.btInsertDoc.UseVisualStyleBackColor = true;
+            this.btInsertDoc.Click += new System.EventHandler(this.btInsertDoc_Click);
             // 
             // tbConString
             // 
@@ -273,7 +273,7 @@ namespace MongoDB1
             this.panel3.Controls.Add(this.btCreateDoc);
             this.panel3.Controls.Add(this.btDeleteDoc);
             this.panel3.Controls.Add(this.btReadDoc);
-            this.panel3.Controls.Add(this.button4);
+            this.panel3.Controls.Add(this.btInsertDoc);
             this.panel3.Enabled = false;
             this.panel3.Location = new System.Drawing.Point(12, 313);
             this.panel3.Name = "panel3";
@@ -337,7 +337,7 @@ namespace MongoDB1
             this.Controls.Add(this.tbConString);
             this.Controls.Add(this.btMakeSession);
             this.Controls.Add(this.tbOUT);
-            this.Controls.Add(this.button3);
+            this.Controls.Add(this.btInsertFlats);
             this.Name = "Form1";
             this.Text = "MongoDB : Начала";
             this.Load += new System.EventHandler(this.Form1_Load);
@@ -353,10 +353,10 @@ namespace MongoDB1
 
         #endregion
 
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button btInsertFlats;
         private System.Windows.Forms.TextBox tbOUT;
         private System.Windows.Forms.Button btMakeSession;
-        private System.Windows.Forms.Button button4;
+        private System.Windows.Forms.Button btInsertDoc;
         private System.Windows.Forms.TextBox tbConString;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Panel panel1;

@@ -102,7 +102,7 @@ namespace MongoDB1
             panel2.Enabled = true;
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void btInsertFlats_Click(object sender, EventArgs e)
         {
             // The sample flats always go into the "flats" collection of the currently opened
             // database, whatever collection is selected.
@@ -257,7 +257,7 @@ namespace MongoDB1
         }
      
 
-        private async void button4_Click(object sender, EventArgs e)
+        private async void btInsertDoc_Click(object sender, EventArgs e)
         {
             Persons main = new Persons();
             main._id = ObjectId.GenerateNewId();

@@ -218,7 +218,7 @@ namespace MongoDB1.Tests
         {
             using (Form1 form = Made("jobinsert", "people"))
             {
-                Click(form, "button4_Click");
+                Click(form, "btInsertDoc_Click");
                 Assert.Contains("\"name\" : \"Коля Сидоров\"", Out(form));
                 WaitFor(() => Documents("jobinsert", "people").Count == 1);
                 BsonDocument person = Documents("jobinsert", "people").Single();
@@ -277,7 +277,7 @@ namespace MongoDB1.Tests
         {
             using (Form1 form = Made("jobflats", "flats"))
             {
-                Click(form, "button3_Click");
+                Click(form, "btInsertFlats_Click");
                 Assert.Contains("2 Insert Finished !!!\r\n", Out(form));
                 Assert.Contains("Array Insert Finished !!!\r\n", Out(form));
                 List<BsonDocument> flats = Documents("jobflats", "flats");
