@@ -259,19 +259,18 @@ namespace MongoDB1
 
         private async void btInsertDoc_Click(object sender, EventArgs e)
         {
-            Persons main = new Persons();
-            main._id = ObjectId.GenerateNewId();
-            main.name = "Коля Сидоров";
-            main.addresses = new string[] { "ksidorov@mail.example", "ksidorov@post.example" };
-            main.member = new Members[] {
+            Persons person = new Persons();
+            person._id = ObjectId.GenerateNewId();
+            person.name = "Коля Сидоров";
+            person.addresses = new string[] { "ksidorov@mail.example", "ksidorov@post.example" };
+            person.member = new Members[] {
                 new Members { address = "ks@mail.example", group_name = "Семья", group = 3, sname = "family"},
                 new Members { address = "ksid@post.example", group_name = "NoSQL", group = 33, sname = "MongoDB" }
             };
 
-            Persons row = main;
             // The document is built from the typed Persons object, so _id is the id generated
             // above and the field names follow the property names exactly.
-            BsonDocument doc = row.ToBsonDocument();
+            BsonDocument doc = person.ToBsonDocument();
             this.tbOUT.AppendText(doc + "\r\n");
             IMongoCollection <BsonDocument> collection = Session.GetCollection<BsonDocument>(SelectedCollName);
             // async void lets the UI stay responsive during the insert. Any exception from
