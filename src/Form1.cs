@@ -381,8 +381,8 @@ namespace MongoDB1
         {
             var collection = Session.SelectedColl<BsonDocument>(SelectedCollName);
             var filter = new BsonDocument();
-            var num_persons = collection.Find(filter).ToList();
-            foreach (BsonDocument bd in num_persons)
+            var documents = collection.Find(filter).ToList();
+            foreach (BsonDocument bd in documents)
                 tbOUT.AppendText(bd + "\r\n\r\n");
             // Wait(1000) blocks the UI thread for at most one second and then returns whether or
             // not the write has finished. A large collection may still be writing after the
