@@ -276,7 +276,7 @@ namespace MongoDB1
       // When no database is selected there is nothing to create the collection in, and null is returned.
       if (_selectedDb == null)
         return null;
-      bool Exist = _CollectionList == null ? false : _CollectionList.Exists(x => x.GetValue("name") == CollectionName);
+      bool Exist = _CollectionList.Exists(x => x.GetValue("name") == CollectionName);
       IMongoCollection<TDoc> result = _selectedDb.GetCollection<TDoc>(CollectionName);
       // A placeholder entry with empty options is added so GetCollection and DropCollection find
       // the collection before the server holds it.
